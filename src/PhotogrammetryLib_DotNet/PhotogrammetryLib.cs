@@ -71,8 +71,8 @@ namespace PhotogrammetryLib_DotNet
             double m3 = rvc[0, 1] * P + rvc[1, 1] * Q + rvc[2, 1] * Vv;
             double n3 = rvc[0, 2] * P + rvc[1, 2] * Q + rvc[2, 2] * Vv;
 
-            img_x = -(l3 * (focal) / n3);
-            img_y = -(m3 * (focal) / n3);
+            img_x = -(l3 * (focal) / n3) + px;
+            img_y = -(m3 * (focal) / n3) + py;
         }
 
         public static void TransPoint(double in_X, double in_Y, double in_Z,
