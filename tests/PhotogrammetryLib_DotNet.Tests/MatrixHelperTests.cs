@@ -1,4 +1,3 @@
-using PhotogrammetryLib_DotNet;
 using Xunit;
 
 namespace PhotogrammetryLib_DotNet.Tests

@@ -1,4 +1,3 @@
-using PhotogrammetryLib_DotNet;
 using Xunit;
 using static PhotogrammetryLib_DotNet.Tests.MatrixHelperTests;
 
