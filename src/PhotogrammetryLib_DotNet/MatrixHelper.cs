@@ -205,8 +205,8 @@ namespace PhotogrammetryLib_DotNet
                     temp = X[i, i];
                     if (temp == 0)
                     {
-                        System.Console.WriteLine("求逆错误！结果可能不正确！");
-                        break;
+                        System.Console.WriteLine("求逆错误！矩阵奇异，返回null！");
+                        return null;
                     }
                     X[i, i] = 1;
                     for (j = i + 1; j < 2 * n; j++)

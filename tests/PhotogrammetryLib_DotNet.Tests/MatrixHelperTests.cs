@@ -56,6 +56,7 @@ namespace PhotogrammetryLib_DotNet.Tests
             double[,] identity = { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } };
             AssertMatrix(identity, MatrixHelper.Mult(Pivot, MatrixHelper.Inverse(Pivot)));
             Assert.Null(MatrixHelper.Inverse(new double[2, 3]));
+            Assert.Null(MatrixHelper.Inverse(new double[,] { { 1, 2 }, { 2, 4 } }));
         }
 
         [Fact]
