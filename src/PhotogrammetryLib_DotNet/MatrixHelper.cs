@@ -264,6 +264,8 @@ namespace PhotogrammetryLib_DotNet
                         Xmax = System.Math.Abs(X[j, i]);
                         Xmax_Row = j;
                     }
+                if (Xmax == 0)
+                    return 0;
                 if (Xmax_Row != i)
                     M = -M;
                 for (j = i; j < A_Row; j++)

@@ -64,6 +64,7 @@ namespace PhotogrammetryLib_DotNet.Tests
         {
             Assert.Equal(-7, MatrixHelper.Determinant(Pivot), 9);
             Assert.Equal(0, MatrixHelper.Determinant(new double[2, 3]));
+            Assert.Equal(0, MatrixHelper.Determinant(new double[,] { { 0, 1 }, { 0, 2 } }));
         }
 
         [Fact]
