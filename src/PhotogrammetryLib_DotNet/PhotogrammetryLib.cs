@@ -43,17 +43,17 @@ namespace PhotogrammetryLib_DotNet
             double obj_z, ref double obj_x, ref double obj_y)
         {
             double[,] rvc = MatrixHelper.Transpose(rcv);//Rj-1=Rj^T
-            double X3, Y3;
+            double x, y;
             double[,] xyz = MatrixHelper.Mult(MatrixHelper.Negative(MatrixHelper.Transpose(rcv)), t);
-            double Xs, Ys, Zs;
+            double Xs, Ys, dZ;
             Xs = xyz[0, 0]; Ys = xyz[1, 0];
-            X3 = img_x - principal_x; Y3 = img_y - principal_y;
-            Zs = obj_z - xyz[2, 0];
-            double L1 = rvc[0, 0] * X3 + rvc[0, 1] * Y3 - rvc[0, 2] * (focal);
-            double M1 = rvc[1, 0] * X3 + rvc[1, 1] * Y3 - rvc[1, 2] * (focal);
-            double N1 = rvc[2, 0] * X3 + rvc[2, 1] * Y3 - rvc[2, 2] * focal;
-            obj_x = L1 * Zs / N1 + Xs;
-            obj_y = M1 * Zs / N1 + Ys;
+            x = img_x - principal_x; y = img_y - principal_y;
+            dZ = obj_z - xyz[2, 0];
+            double L1 = rvc[0, 0] * x + rvc[0, 1] * y - rvc[0, 2] * (focal);
+            double M1 = rvc[1, 0] * x + rvc[1, 1] * y - rvc[1, 2] * (focal);
+            double N1 = rvc[2, 0] * x + rvc[2, 1] * y - rvc[2, 2] * focal;
+            obj_x = L1 * dZ / N1 + Xs;
+            obj_y = M1 * dZ / N1 + Ys;
         }
 
         public static void Single_Triangulate_ImgXY(double focal, double px, double py, double[,] rcv, double[,] t, 
@@ -61,15 +61,15 @@ namespace PhotogrammetryLib_DotNet
             ref double img_x, ref double img_y)
         {
             double[,] rvc = MatrixHelper.Transpose(rcv);//Rj-1=Rj^T
-            double P, Q;
-            double[,] ijf = MatrixHelper.Mult(MatrixHelper.Negative(MatrixHelper.Transpose(rcv)), t);
-            double Sv, Uv, Vv;
-            Sv = ijf[0, 0]; Uv = ijf[1, 0];
-            P = obj_x - Sv; Q = obj_y - Uv;
-            Vv = obj_z - ijf[2, 0];
-            double l3 = rvc[0, 0] * P + rvc[1, 0] * Q + rvc[2, 0] * Vv;
-            double m3 = rvc[0, 1] * P + rvc[1, 1] * Q + rvc[2, 1] * Vv;
-            double n3 = rvc[0, 2] * P + rvc[1, 2] * Q + rvc[2, 2] * Vv;
+            double dX, dY;
+            double[,] xyz = MatrixHelper.Mult(MatrixHelper.Negative(MatrixHelper.Transpose(rcv)), t);
+            double Xs, Ys, dZ;
+            Xs = xyz[0, 0]; Ys = xyz[1, 0];
+            dX = obj_x - Xs; dY = obj_y - Ys;
+            dZ = obj_z - xyz[2, 0];
+            double l3 = rvc[0, 0] * dX + rvc[1, 0] * dY + rvc[2, 0] * dZ;
+            double m3 = rvc[0, 1] * dX + rvc[1, 1] * dY + rvc[2, 1] * dZ;
+            double n3 = rvc[0, 2] * dX + rvc[1, 2] * dY + rvc[2, 2] * dZ;
 
             img_x = -(l3 * (focal) / n3) + px;
             img_y = -(m3 * (focal) / n3) + py;
