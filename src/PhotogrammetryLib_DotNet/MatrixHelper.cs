@@ -193,7 +193,7 @@ namespace PhotogrammetryLib_DotNet
                         Xmax = System.Math.Abs(X[j, i]);
                         Xmax_Row = j;
                     }
-                if (0 != (Xmax_Row - i))
+                if (Xmax_Row != i)
                     for (j = i; j < 2 * n; j++)
                     {
                         temp = X[i, j];

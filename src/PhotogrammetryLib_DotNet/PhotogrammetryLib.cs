@@ -49,8 +49,8 @@ namespace PhotogrammetryLib_DotNet
             Xs = xyz[0, 0]; Ys = xyz[1, 0];
             x = img_x - principal_x; y = img_y - principal_y;
             dZ = obj_z - xyz[2, 0];
-            double L1 = rvc[0, 0] * x + rvc[0, 1] * y - rvc[0, 2] * (focal);
-            double M1 = rvc[1, 0] * x + rvc[1, 1] * y - rvc[1, 2] * (focal);
+            double L1 = rvc[0, 0] * x + rvc[0, 1] * y - rvc[0, 2] * focal;
+            double M1 = rvc[1, 0] * x + rvc[1, 1] * y - rvc[1, 2] * focal;
             double N1 = rvc[2, 0] * x + rvc[2, 1] * y - rvc[2, 2] * focal;
             obj_x = L1 * dZ / N1 + Xs;
             obj_y = M1 * dZ / N1 + Ys;
@@ -71,8 +71,8 @@ namespace PhotogrammetryLib_DotNet
             double m3 = rvc[0, 1] * dX + rvc[1, 1] * dY + rvc[2, 1] * dZ;
             double n3 = rvc[0, 2] * dX + rvc[1, 2] * dY + rvc[2, 2] * dZ;
 
-            img_x = -(l3 * (focal) / n3) + px;
-            img_y = -(m3 * (focal) / n3) + py;
+            img_x = -(l3 * focal / n3) + px;
+            img_y = -(m3 * focal / n3) + py;
         }
 
         public static void TransPoint(double in_X, double in_Y, double in_Z,
